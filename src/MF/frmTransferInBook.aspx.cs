@@ -376,10 +376,11 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
     {
         try
         {
-            // Going back shows the filter panel again and hides the results. The same focus rules
-            // as the first load apply.
+            // Going back shows the filter panel again and hides the results and the Excel link.
+            // The same focus rules as the first load apply.
             btnBack.Visible = false;
             btnCancelOrders.Visible = false;
+            divExcel.Visible = false;
             grdTIBook.Visible = false;
             divFilter.Style.Add("display", "block");
 
