@@ -29,8 +29,6 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
     private const int VAL_AMCCODE_INDEX = 15;
     private const int VAL_EXISTINGUNITS_INDEX = 16;
 
-    private AdminUser objUser;
-
     protected void Page_Load(object sender, EventArgs e)
     {
         try
@@ -75,7 +73,7 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
     /// </summary>
     private void GetOrderStatusList()
     {
-        System.Data.DataTable odtOrderStatusList = MFManager.GetOrderStatusList(CacheManager.GetMFMasterFromCache(10, "MFOrderStatusMaster"), "OB");
+        DataTable odtOrderStatusList = MFManager.GetOrderStatusList(CacheManager.GetMFMasterFromCache(10, "MFOrderStatusMaster"), "OB");
 
         //Bind it to the status filter
         if (odtOrderStatusList != null && odtOrderStatusList.Rows.Count > 0)
@@ -227,8 +225,7 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
 
                 for (int i = 1; i < e.Row.Cells.Count; i++)
                 {
-                    string strCulture = ResourceManager.GetCultureSpecificNames(e.Row.Cells[i].Text);
-                    e.Row.Cells[i].Text = strCulture;
+                    e.Row.Cells[i].Text = ResourceManager.GetCultureSpecificNames(e.Row.Cells[i].Text);
                 }
             }
 
@@ -326,14 +323,9 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
                 if (chk.Checked)
                 {
                     DataKey key = grdTIBook.DataKeys[i];
-                    object oValues = null;
                     drow = TIFormNo.NewRow();
-
-                    oValues = key.Values[0];
-                    drow["FormNo"] = oValues.ToString().Trim();
-
-                    oValues = key.Values[1];
-                    drow["TransNo"] = oValues.ToString().Trim();
+                    drow["FormNo"] = key.Values[0].ToString().Trim();
+                    drow["TransNo"] = key.Values[1].ToString().Trim();
 
                     TIFormNo.Rows.Add(drow);
                 }
@@ -343,12 +335,10 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
             // ticked.
             if (rowCount > 0)
             {
-                GenericResponse objResp = new GenericResponse();
-
-                objResp = MFManager.UpdateTransferInRequest(
+                GenericResponse objResp = MFManager.UpdateTransferInRequest(
                     strMFConString, 
                     5,
-                    (string)null, 
+                    null, 
                     TIFormNo, 
                     false,
                     strCreatedBy
@@ -463,9 +453,7 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
                     grdTIBook.Columns[VAL_STATUS_INDEX].Visible = false;
                     grdTIBook.Columns[VAL_REMARKS_INDEX].Visible = false;
 
-                    string filename = string.Empty;
-
-                    filename = "MFTransferInBook_" + DateTime.Now.ToString("ddMMMyyyy") + ".xls";
+                    string filename = "MFTransferInBook_" + DateTime.Now.ToString("ddMMMyyyy") + ".xls";
 
                     // mso-number-format \@ makes Excel treat cells with these classes as text
                     // instead of converting them to numbers.
