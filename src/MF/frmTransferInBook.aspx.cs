@@ -87,7 +87,7 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
         // "All" is inserted after binding so it is always at index 0, even when the status list is
         // empty. Its value 0 reaches GetTransferInList as the status filter.
         ListItem itmAll = new ListItem();
-        itmAll.Value = 0.ToString();
+        itmAll.Value = "0";
         itmAll.Text = "All";
         ddlOrderStatus.Items.Insert(0, itmAll);
         ddlOrderStatus.SelectedIndex = 0;
@@ -157,7 +157,7 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
 
             if (odtTIBooks.ResponseDataset.Tables[0].Rows.Count > 0)
             {
-                if (strCategoryId == 1.ToString() || strCategoryId == 2.ToString())
+                if (strCategoryId == "1" || strCategoryId == "2")
                 {
                     divExcel.Visible = true;
                     btnCancelOrders.Visible = true;
@@ -242,11 +242,11 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
 
                 // Rows with status "5" cannot be opened, and only rows with status "2" can be
                 // ticked. The cancel button sends 5 as the new status for the ticked rows.
-                if (e.Row.Cells[VAL_STATUS_INDEX].Text == 5.ToString())
+                if (e.Row.Cells[VAL_STATUS_INDEX].Text == "5")
                 {
                     lnkView.Enabled = false;
                 }
-                if (e.Row.Cells[VAL_STATUS_INDEX].Text != 2.ToString())
+                if (e.Row.Cells[VAL_STATUS_INDEX].Text != "2")
                 {
                     chkSelect.Enabled = false;
                 }
@@ -444,7 +444,7 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
                     // the file.
                     grdTIBook.Columns[VAL_CANCEL_INDEX].Visible = false;
                     grdTIBook.Columns[VAL_VIEW_INDEX].Visible = false;
-                    grdTIBook.Columns[1].Visible = true;
+                    grdTIBook.Columns[VAL_CLIENT_ID_INDEX].Visible = true;
                     grdTIBook.Columns[VAL_FORM_NO_INDEX].Visible = true;
 
                     grdTIBook.Columns[VAL_AMCCODE_INDEX].Visible = true;
