@@ -142,12 +142,12 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
         string strFromDate = MFCommonMethods.ConvertToNormalDate(txtFromDate.Text);
         string strToDate = MFCommonMethods.ConvertToNormalDate(txtToDate.Text);
 
-        GenericResponse odtTIBooks = MFManager.GetTransferInList(strMFConnectionString, strUserId, strGroupId, Convert.ToInt32(ddlOrderStatus.SelectedValue), strFromDate, strToDate, strViewMode, IsSelfClient, false);
+        GenericResponse objResp = MFManager.GetTransferInList(strMFConnectionString, strUserId, strGroupId, Convert.ToInt32(ddlOrderStatus.SelectedValue), strFromDate, strToDate, strViewMode, IsSelfClient, false);
 
-        if (odtTIBooks.ResponseStatus)
+        if (objResp.ResponseStatus)
         {
             grdTIBook.Visible = true;
-            grdTIBook.DataSource = odtTIBooks.ResponseDataset.Tables[0];
+            grdTIBook.DataSource = objResp.ResponseDataset.Tables[0];
             grdTIBook.DataBind();
 
             // The Excel link and the cancel button appear only for category 1 or 2 when there is
@@ -155,7 +155,7 @@ public partial class MF_frmTransferInBook : LORVETRO.BasePage
             // early. In every other successful case both stay hidden.
             strCategoryId = Convert.ToString(SessionManager.GetLoggedinUser.Category);
 
-            if (odtTIBooks.ResponseDataset.Tables[0].Rows.Count > 0)
+            if (objResp.ResponseDataset.Tables[0].Rows.Count > 0)
             {
                 if (strCategoryId == "1" || strCategoryId == "2")
                 {
